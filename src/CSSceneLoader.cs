@@ -119,6 +119,7 @@ public class CSSceneLoader : MonoBehaviour
                 loadingTextBox.color = new Color(loadingTextBox.color.r, loadingTextBox.color.g, loadingTextBox.color.b,
                     Mathf.PingPong(Time.unscaledTime, 0.5f));
                 yield return null;
+                continue;
                 #endregion
             }
             //run fade in

@@ -8,7 +8,7 @@ using UnityEngine;
 public class GridController : MonoBehaviour
 {
     [SerializeField]
-    protected GridSectionInformation gridSectionInformation;
+    protected GridObjectsInformation gridSectionInformation;
 
     [SerializeField]
     protected GameObject gridSectionPrefab;
@@ -16,7 +16,7 @@ public class GridController : MonoBehaviour
     protected Transform gridParent;
 
     protected GridSection[,] gridSections = new GridSection[0, 0];
-    public GridSectionInformation GridSectionInformation
+    public GridObjectsInformation GridSectionInformation
     {
         get { return gridSectionInformation; }
     }
