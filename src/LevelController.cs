@@ -54,8 +54,9 @@ public class LevelController : MonoBehaviour
         int stageIndex = playerSaveDetails.CurrentStage;
         if (stageIndex > stages.Count - 1)
             stageIndex = stages.Count - 1;
-        gridController.GenerateGrid(stages[stageIndex]);
-        player.SetupPlayer(this, gridController.PlayerStartSection, stages[stageIndex].Moves);
+        StageDetails stage = stages[stageIndex];
+        gridController.GenerateGrid(stage);
+        player.SetupPlayer(this, gridController.PlayerStartSection, stage.Moves);
         userInterface.UpdateMovesCounterDisplay(player.MovesLeft);
         StartCoroutine(ShowObjects());
     }
