@@ -68,10 +68,12 @@ public class GridController : MonoBehaviour
         //calculate grid centre
         gridCentre = currentStageDetails.GridSize / 2;
         gridCentre.x *= -1;
-        // For even widths the half-tile shift centres the columns; a width of 4 gives a centre x
-        // of -2 + 0.5 = -1.5.
+        // For even widths and heights the half-tile shift centres the columns and rows; a width of
+        // 4 gives a centre x of -2 + 0.5 = -1.5, a height of 4 a centre y of 2 - 0.5 = 1.5.
         if (currentStageDetails.GridSize.x % 2 == 0)
             gridCentre.x += 0.5f;
+        if (currentStageDetails.GridSize.y % 2 == 0)
+            gridCentre.y -= 0.5f;
         gridParent.position = gridCentre;
 
         gridSections = new GridSection[currentStageDetails.GridSize.x, currentStageDetails.GridSize.y];
